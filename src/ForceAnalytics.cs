@@ -13,7 +13,7 @@ public class ForceAnalytics : MonoBehaviour {
 	{
 		if(CollisionObj.gameObject.layer == 8 && triggered==false)
 		{
-			if(!checkNoPassengers || LevelScript.state != LevelScript.State.NoPassengers)
+			if(!checkNoPassengers || LevelScript.state != LevelScript.STATE_STARTING)
 			{
 				if(triggerMessage)
 					BatteryIndicator.persistentHint("Go back for the passengers!");

@@ -20,6 +20,7 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public static void instantiate() {
+		if (Instance == null) Instance = new GameObject("GameManager").AddComponent<GameManager>();
 	}
 	
 	//-----------------------------------------------------------------------------------

@@ -227,7 +227,7 @@ public class MenuButton : MonoBehaviour {
 				Menu_LevelSelect.loadFromBrief();
 			}
 			if( adButton ){
-				if( GoogleAnalytics.Instance != null)GoogleAnalytics.Instance.LogEvent("IAS Clicks", AdvertButton.adURL, "", 0);
+				if( GoogleAnalytics.Instance != null)GoogleAnalytics.Instance.LogEvent("IAS Clicks", adURL, "", 0);
 				Application.OpenURL( adURL );
 			}
 			if( submitButton ){
