@@ -139,7 +139,10 @@ public static class Host
 	{
 		foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType<GUITexture>())
 		{
-			Console.WriteLine("[texture] " + t.name);
+			if (t.enabled && t.texture != null)
+			{
+				Console.WriteLine("[texture] " + t.name);
+			}
 		}
 		foreach (GUIText t in UnityEngine.Object.FindObjectsOfType<GUIText>())
 		{

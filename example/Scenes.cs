@@ -312,8 +312,8 @@ public static partial class Scenes
 		controls.btnThrottle = Gui("throttle", t, 878.6f, 20, 110, 120);
 		controls.btnThrottle.gameObject.AddComponent<mobileControlsCS>();
 		controls.btnBrake = Gui("brake", t, 878.6f, 150, 110, 120);
-		controls.btnOtherBrake = Clicker(Gui("waterbrake", t, 700, 40, 120, 120));
-		controls.btnOtherOver = Clicker(Gui("waterbrake_on", t, 700, 40, 120, 120));
+		controls.btnOtherBrake = Clicker(Gui("waterbrake", t, 560, 40, 120, 120));
+		controls.btnOtherOver = Clicker(Gui("waterbrake_on", t, 560, 40, 120, 120));
 		MenuButton exit = Button("esc", t, 20, 670.9f, 95, 95);
 		exit.exitIngame = true;
 		controls.btnExit = exit.GetComponent<GUITexture>();
@@ -322,8 +322,8 @@ public static partial class Scenes
 		controls.btnRestart = restart.GetComponent<GUITexture>();
 		controls.joystick = Gui("joystick", t, 40, 40, 240, 240).gameObject;
 		controls.joystick.AddComponent<Joystick>();
-		controls.throttleBackground = Gui("lever_background", t, 860, 40, 120, 320).gameObject;
-		controls.otherJoystick = Gui("lever", t, 860, 40, 120, 320).gameObject;
+		controls.throttleBackground = Gui("lever_background", t, 720, 40, 120, 320).gameObject;
+		controls.otherJoystick = Gui("lever", t, 720, 40, 120, 320).gameObject;
 		controls.otherJoystick.AddComponent<Lever>();
 		controls.gearSwitch = Clicker(Gui("gear", t, 880, 400, 100, 80)).gameObject;
 		foreach (Transform control in t)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -64,7 +63,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 768;
 	}
 
-	// Kept in memory, and in a text file (key TAB type TAB value) when the host names one.
+	// Ints and floats, kept in memory, and in a text file (key TAB type TAB value) when the host names one.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs = new Dictionary<string, object>();
@@ -87,7 +86,7 @@ namespace UnityEngine
 					if (p.Length == 3)
 					{
 						CultureInfo ci = CultureInfo.InvariantCulture;
-						prefs[p[0]] = p[1] == "int" ? int.Parse(p[2], ci) : p[1] == "float" ? float.Parse(p[2], ci) : (object)Regex.Unescape(p[2]);
+						prefs[p[0]] = p[1] == "int" ? int.Parse(p[2], ci) : (object)float.Parse(p[2], ci);
 					}
 				}
 			}
@@ -103,12 +102,9 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => prefs[key] = value;
 		public static void SetFloat(string key, float value) => prefs[key] = value;
-		public static void SetString(string key, string value) => prefs[key] = value;
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
-		public static void DeleteAll() => prefs.Clear();
 
 		public static void Save()
 		{
@@ -119,9 +115,8 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> kv in prefs)
 			{
-				string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
-				string text = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : kv.Value is string s ? s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n") : kv.Value.ToString();
-				lines.Add(kv.Key + "\t" + type + "\t" + text);
+				string type = kv.Value is int ? "int" : "float";
+				lines.Add(kv.Key + "\t" + type + "\t" + ((IFormattable)kv.Value).ToString(null, CultureInfo.InvariantCulture));
 			}
 			File.WriteAllLines(path, lines);
 		}
