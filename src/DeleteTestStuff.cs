@@ -19,7 +19,7 @@ public class DeleteTestStuff : MonoBehaviour {
 
       Menu_LevelSelect.RegisterLevelDidLoad();
 
-      if (Menu_LevelSelect.currentLevelID > -1 && Menu_LevelSelect.currentLevelID < Motorcycle_Controller.timeArray.Length) {
+      if (Menu_LevelSelect.currentLevelID > 0 && Menu_LevelSelect.currentLevelID <= Motorcycle_Controller.timeArray.Length) {
         // Level IDs count from 1, so level n reads entry n-1. Outside the range the previous
         // timeAllowed is kept, but timeLeft is always reset.
         Motorcycle_Controller.timeAllowed = Motorcycle_Controller.timeArray[Menu_LevelSelect.currentLevelID-1];

@@ -489,9 +489,8 @@ public static string bikeString = "plane_707";
 		{
         	PlayerPrefs.SetInt("badges_"+currentLevelID, num_stars);
 		}
-		// Unlocks the next level on the select screen; this also lowers it to 1 if it had a higher
-		// badge.
-		PlayerPrefs.SetInt("badges_"+(currentLevelID+1), 1);        
+		// Unlocks the next level on the select screen, keeping a badge it already has.
+		PlayerPrefs.SetInt("badges_"+(currentLevelID+1), Mathf.Max(1, PlayerPrefs.GetInt("badges_"+(currentLevelID+1))));        
     }
 
     public static void LevelCrash()

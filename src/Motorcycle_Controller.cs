@@ -51,8 +51,14 @@ public class Motorcycle_Controller : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-		if (paused || crash || BodyTrigger.finish || !Menu_LevelSelect.playing)
+		if (paused || crash)
 		{
+			return;
+		}
+		if (BodyTrigger.finish || !Menu_LevelSelect.playing)
+		{
+			// Out of play the plane rests.
+			body.velocity = Vector3.zero;
 			return;
 		}
 		float dt = Time.fixedDeltaTime;
