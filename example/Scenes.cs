@@ -186,8 +186,10 @@ public static partial class Scenes
 	{
 		GameObject root = Screen("LevelSelect", null);
 		Menu_LevelSelect select = root.AddComponent<Menu_LevelSelect>();
-		select.loadingScreen = Screen("loading", root.transform);
+		select.loadingScreen = Gui("loading", null, 0, 0, 0, 0).gameObject;
+		select.loadingScreen.AddComponent<Fullscreen>();
 		LocalText("loading_text", select.loadingScreen.transform, 0.5f, 0.5f, "loading");
+		select.loadingScreen.SetActive(false);
 		select.moreGamesButton = Gui("levelselect_moregames", root.transform, 20, 20, 150, 60);
 		select.moreGamesButton.gameObject.AddComponent<MenuButton>().moreGamesButton = true;
 		for (int i = 1; i <= 20; i++)
@@ -216,9 +218,7 @@ public static partial class Scenes
 
 		menu.clickGuard = Gui("clickguard", t, 0, 0, 0, 0).gameObject;
 		menu.clickGuard.SetActive(false);
-		menu.MenuBackground = Gui("menu_background", t, 0, 0, 0, 0).gameObject;
-		menu.MenuBackground.AddComponent<Fullscreen>();
-		menu.MenuBackground.SetActive(false);
+		menu.MenuBackground = Screen("menu_background", t);
 
 		menu.WinScreen = Screen("win", t);
 		menu.winText1 = Text("win_text", menu.WinScreen.transform, 0.5f, 0.7f, string.Empty);
