@@ -331,7 +331,7 @@ namespace UnityEngine
 		}
 
 		// Instantiate: clones the hierarchy, copies fields and remaps references into the clone.
-		internal static Object Clone(Object original, bool place, Vector3 pos, Quaternion rot)
+		internal static Object Clone(Object original)
 		{
 			if (!Object.Alive(original))
 			{
@@ -363,8 +363,8 @@ namespace UnityEngine
 				deferDepth--;
 			}
 			root.name = src.name + "(Clone)";
-			root.transform.lp = place ? pos : src.transform.position;
-			root.transform.lr = place ? rot : src.transform.rotation;
+			root.transform.lp = src.transform.position;
+			root.transform.lr = src.transform.rotation;
 			if (deferDepth == 0)
 			{
 				AwakePending(root.transform);
@@ -450,18 +450,6 @@ namespace UnityEngine
 				routines.Add(r);
 			}
 			return r.handle;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour b)
-		{
-			foreach (Routine r in routines)
-			{
-				if (r.owner == b)
-				{
-					r.handle.done = true;
-				}
-			}
-			routines.RemoveAll(r => r.owner == b);
 		}
 
 		static bool Step(Routine r)

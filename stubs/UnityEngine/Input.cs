@@ -115,7 +115,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => mNow[button] && !mLast[button];
 		public static bool GetMouseButtonUp(int button) => !mNow[button] && mLast[button];
 		public static Touch[] touches => (Touch[])current.Clone();
-		public static int touchCount => current.Length;
 
 		static KeyCode Button(string name)
 		{
@@ -130,7 +129,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetButton(string buttonName) => GetKey(Button(buttonName));
-		public static bool GetButtonDown(string buttonName) => GetKeyDown(Button(buttonName));
 
 		static float Keys(KeyCode minus, KeyCode plus) => (GetKey(plus) ? 1 : 0) - (GetKey(minus) ? 1 : 0);
 

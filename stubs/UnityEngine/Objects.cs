@@ -53,8 +53,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static Object Instantiate(Object original) => Engine.Clone(original, false, Vector3.zero, Quaternion.identity);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, true, position, rotation);
+		public static Object Instantiate(Object original) => Engine.Clone(original);
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
@@ -141,7 +140,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type need in new[] { r.m_Type0, r.m_Type1 })
+				foreach (Type need in new[] { r.m_Type0 })
 				{
 					if (need != null && GetComponent(need) == null)
 					{
@@ -196,28 +195,9 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		// Depth first: this object, then active children.
-		public T GetComponentInChildren<T>()
-		{
-			T t = GetComponent<T>();
-			if (t != null)
-			{
-				return t;
-			}
-			foreach (Transform child in transform.kids)
-			{
-				if (child.gameObject.active && (t = child.gameObject.GetComponentInChildren<T>()) != null)
-				{
-					return t;
-				}
-			}
-			return default(T);
-		}
-
 		public Renderer renderer => GetComponent<Renderer>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Collider collider => GetComponent<Collider>();
-		public Camera camera => GetComponent<Camera>();
 		public Animation animation => GetComponent<Animation>();
 		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
@@ -259,11 +239,9 @@ namespace UnityEngine
 		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public Renderer renderer => go.renderer;
 		public Rigidbody rigidbody => go.rigidbody;
 		public Collider collider => go.collider;
-		public Camera camera => go.camera;
 		public Animation animation => go.animation;
 		public ParticleEmitter particleEmitter => go.particleEmitter;
 		public ParticleSystem particleSystem => go.particleSystem;
@@ -295,25 +273,18 @@ namespace UnityEngine
 			}
 			throw new ArgumentException("Coroutine '" + methodName + "' couldn't be started");
 		}
-
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;
 		}
 
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
 	}
 
 	public sealed class AddComponentMenu : Attribute

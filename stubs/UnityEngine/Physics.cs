@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float drag, angularDrag = 0.05f, mass = 1;
-		public bool freezeRotation, isKinematic;
+		public bool freezeRotation;
 		Vector3 force;
 
 		public Vector3 position
@@ -23,10 +23,6 @@ namespace UnityEngine
 		{
 			Vector3 f = force;
 			force = Vector3.zero;
-			if (isKinematic)
-			{
-				return;
-			}
 			velocity += f / mass * dt;
 			velocity *= 1f / (1f + drag * dt);
 			transform.position += velocity * dt;

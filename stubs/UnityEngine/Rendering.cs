@@ -82,12 +82,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material;
 
-		public Material sharedMaterial
-		{
-			get { return material; }
-			set { material = value; }
-		}
-
 		public Bounds bounds => transform.WorldBox(Vector3.zero, Vector3.one);
 	}
 
@@ -103,7 +97,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
-		public Texture mainTexture;
 
 		public Material(string name)
 		{
@@ -160,7 +153,7 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool enabled = true, emit = true;
+		public bool enabled = true;
 		public float minEmission, maxEmission;
 		Particle[] parts = new Particle[0];
 
@@ -169,8 +162,6 @@ namespace UnityEngine
 			get { return (Particle[])parts.Clone(); }
 			set { parts = (Particle[])value.Clone(); }
 		}
-
-		public int particleCount => parts.Length;
 
 		public void Emit(int count)
 		{
@@ -202,8 +193,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) => playing = animation;
-		public bool IsPlaying(string name) => playing == name;
 	}
 
 	public class AudioClip : Object

@@ -17,12 +17,6 @@ namespace UnityEngine
 			set { lp = value; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return lr; }
-			set { lr = value; }
-		}
-
 		public Vector3 localScale
 		{
 			get { return ls; }
@@ -83,31 +77,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => kids.Count;
-		public Transform GetChild(int i) => kids[i];
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform k in t.kids)
-				{
-					if (k.name == part)
-					{
-						next = k;
-						break;
-					}
-				}
-				if ((t = next) == null)
-				{
-					return null;
-				}
-			}
-			return t;
-		}
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
