@@ -38,13 +38,6 @@ public class ComponentTests : GameTest
 		while (Time.frameCount % 3 != 0);
 	}
 
-	/// <summary>From the start of level 1 to the passengers aboard (frame counts from the notes).</summary>
-	static void Board()
-	{
-		Run("hold Space", "frames 150", "release Space", "hold LeftAlt", "frames 30", "release LeftAlt", "frames 800");
-		Assert.Equal(LevelScript.STATE_FLIGHT, LevelScript.state);
-	}
-
 	[Fact]
 	public void Localization_FallsBackToTheDefaultStringsAndFillsTitleAndLevelLabels()
 	{

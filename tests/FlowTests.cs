@@ -104,7 +104,6 @@ public class FlowTests : GameTest
 	{
 		PlayLevel(1);
 		Board();
-		Assert.Equal(LevelScript.STATE_FLIGHT, LevelScript.state);
 		TakeOff();
 		Run("frames 900", "release Space", "frames 800");
 		Assert.True(Menu_Ingame.self.WinScreen.activeSelf);
@@ -313,12 +312,6 @@ public class FlowTests : GameTest
 	}
 
 	// ---- helpers ----
-
-	/// <summary>The notes' keyboard script: taxi to the pickup, stop there, let the passengers board.</summary>
-	static void Board()
-	{
-		Run("hold Space", "frames 150", "release Space", "hold LeftAlt", "frames 30", "release LeftAlt", "frames 800");
-	}
 
 	/// <summary>Full throttle (held on), pull back to take off.</summary>
 	static void TakeOff()

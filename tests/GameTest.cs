@@ -96,5 +96,12 @@ public abstract class GameTest : IDisposable
 		Assert.True(Menu_LevelSelect.playing);
 	}
 
+	/// <summary>Level 1 by keyboard from its start: taxi to the pickup, stop there, let the passengers board.</summary>
+	protected static void Board()
+	{
+		Run("hold Space", "frames 150", "release Space", "hold LeftAlt", "frames 30", "release LeftAlt", "frames 800");
+		Assert.Equal(LevelScript.STATE_FLIGHT, LevelScript.state);
+	}
+
 	protected static Vector3 PlanePosition => Motorcycle_Controller.self.body.position;
 }
