@@ -14,7 +14,7 @@ namespace SimpleJSON
 		}
 	}
 
-	// A missing key or index gives a node wrapping null, whose string is null.
+	// A missing key gives a node wrapping null, whose string is null.
 	public class JSONNode : IEnumerable<JSONNode>
 	{
 		protected readonly JsonNode node;
@@ -29,19 +29,9 @@ namespace SimpleJSON
 			get { return new JSONNode(node is JsonObject o && o.TryGetPropertyValue(key, out JsonNode v) ? v : null); }
 		}
 
-		public JSONNode this[int index]
-		{
-			get { return new JSONNode(node is JsonArray a && index >= 0 && index < a.Count ? a[index] : null); }
-		}
-
 		public JSONArray AsArray
 		{
 			get { return new JSONArray(node as JsonArray); }
-		}
-
-		public int Count
-		{
-			get { return node is JsonArray a ? a.Count : node is JsonObject o ? o.Count : 0; }
 		}
 
 		public string Value
@@ -64,9 +54,6 @@ namespace SimpleJSON
 			if (node is JsonArray a)
 				foreach (JsonNode item in a)
 					yield return new JSONNode(item);
-			else if (node is JsonObject o)
-				foreach (KeyValuePair<string, JsonNode> p in o)
-					yield return new JSONNode(p.Value);
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()

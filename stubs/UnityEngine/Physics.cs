@@ -121,13 +121,11 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity);
-
 		// Nearest enabled box (triggers too) on an active object; slab test in the box's local space.
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
-			float best = maxDistance;
+			float best = float.PositiveInfinity;
 			foreach (Component c in Engine.comps)
 			{
 				if (!(c is BoxCollider box) || !On(box))
