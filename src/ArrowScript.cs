@@ -1,10 +1,9 @@
 using UnityEngine;
 
-// The arrow quad: sits at the top centre of the screen and points toward target.
+// The arrow quad: sits at the top centre of the screen.
 public class ArrowScript : MonoBehaviour
 {
 	public static ArrowScript self;
-	public static GameObject target;
 	
 	public Camera MainCamera;
 	
@@ -24,12 +23,5 @@ public class ArrowScript : MonoBehaviour
 	void Update()
 	{
 		setPos();
-		if (target != null && Motorcycle_Controller.self != null)
-		{
-			// As MeshRadar.Update, without the radar's own roll: 0 is straight ahead.
-			Vector3 delta = Motorcycle_Controller.self.transform.position - target.transform.position;
-			float angle = Mathf.Atan2(delta.z, delta.x) * Mathf.Rad2Deg + 180 + Motorcycle_Controller.self.transform.eulerAngles.y - 90f;
-			transform.localEulerAngles = new Vector3(0, 0, angle);
-		}
 	}
 }

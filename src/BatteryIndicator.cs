@@ -120,7 +120,6 @@ public class BatteryIndicator : MonoBehaviour
 	
 	public static void flashArrow(GameObject target)
 	{
-		ArrowScript.target = target;
 		Persistent.self.arrow_quad.SetActive(target != null);
 	}
 }

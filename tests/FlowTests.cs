@@ -64,9 +64,25 @@ public class FlowTests : GameTest
 		Run("frames 12", "click error_back", "frames 2");
 		Assert.True(select.LevelButtons[1].enabled);
 		Assert.Equal("two_stars", select.LevelLocks[1].renderer.material.name);
-		Run("click freeplay", "frames 12", "click touch", "frames 12", "key Return", "frames 5");
-		Assert.True(Menu_LevelSelect.playing);
+	}
+
+	[Fact]
+	public void Freeplay_StartsInFlightWithIslandsAndEndsInItsExit()
+	{
+		PlayerPrefs.SetInt("levelMax", 6);
+		Launch();
+		Run("frames 20", "click buttons", "frames 12", "click freeplay", "frames 12", "click touch", "frames 12");
+		Assert.Equal("Freeplay", Menu_Ingame.self.briefReader.titleText.text);
+		Run("key Return", "frames 5");
 		Assert.Equal(21, Menu_LevelSelect.currentLevelID);
+		Assert.Equal(LevelScript.STATE_FLIGHT, LevelScript.state);
+		Assert.Equal(0, LevelScript.numPassengers);
+		Assert.Equal(10, MeshRadar.targetList.FindAll(t => t.name.StartsWith("island_")).Count);
+
+		// taxi on and drift to a stop inside the exit dock
+		Run("hold Space", "frames 435", "release Space", "frames 150");
+		Assert.True(Menu_LevelSelect.self.gameObject.activeSelf);
+		Assert.False(Menu_LevelSelect.playing);
 	}
 
 	[Fact]
@@ -248,6 +264,57 @@ public class FlowTests : GameTest
 		string printed = Printed();
 		Assert.Contains("OpenURL http://ads.example/go/1a", printed);
 		Assert.Contains("Analytics event: IAS Clicks | http://ads.example/go/1a |", printed);
+	}
+
+	[Fact]
+	public void LastLevel_ShowsItsOwnScreenAndKeepsLevelMax()
+	{
+		PlayerPrefs.SetInt("levelMax", 20);
+		PlayLevel(20);
+		Finish(allRings: true, late: false);
+		Run("frames 1");
+		Assert.True(Menu_Ingame.self.WinScreenLastLevel.activeSelf);
+		Assert.False(Menu_Ingame.self.WinScreen.activeSelf);
+		Assert.Equal("You finished every level!", GameObject.Find("win_last_text").GetComponent<GUIText>().text);
+		Assert.Equal(20, PlayerPrefs.GetInt("levelMax"));
+	}
+
+	[Fact]
+	public void RestartScreen_ShowsWholeMetresAndKeepsTheBestAndMedal()
+	{
+		PlayLevel(1);
+		Motorcycle_Controller.bikePos = 48.7f;
+		Menu_Ingame.showRestartScreen();
+		Assert.True(Menu_Ingame.self.RestartScreen.activeSelf);
+		Assert.Equal("48m", Menu_Ingame.self.myScore1.text);
+		Assert.Equal("48m", Menu_Ingame.self.bestScore1.text);
+		Assert.Equal("Medal: Gold", Menu_Ingame.self.medalText1.text);
+
+		Motorcycle_Controller.bikePos = 30;
+		Menu_Ingame.showRestartScreen();
+		Assert.Equal("30m", Menu_Ingame.self.myScore1.text);
+		Assert.Equal("48m", Menu_Ingame.self.bestScore1.text);
+		Assert.Equal("Medal: Gold", Menu_Ingame.self.medalText1.text);
+	}
+
+	[Theory]
+	[InlineData("enjoy_yes")]
+	[InlineData("enjoy_no")]
+	public void EnjoyScreen_YesAsksForARatingNoGoesOn(string answer)
+	{
+		PlayLevel(1);
+		Menu_LevelSelect.LevelComplete();
+		Menu_Ingame.showEnjoyScreen();
+		Run("frames 12", "click " + answer, "frames 12");
+		if (answer == "enjoy_yes")
+		{
+			Assert.True(Menu_Ingame.self.rateScreen.activeSelf);
+		}
+		else
+		{
+			Assert.True(Menu_Ingame.self.briefScreen.activeSelf);
+			Assert.Equal("Harbour Hop", Menu_Ingame.self.briefReader.titleText.text);
+		}
 	}
 
 	// ---- the rules ----
