@@ -99,6 +99,8 @@ public class ControlHandler : MonoBehaviour {
         self.otherJoystick.gameObject.SetActive(true);
         self.throttleBackground.gameObject.SetActive(true);
         self.btnOtherBrake.gameObject.SetActive(true);
+        // Taken as on water, so the next Update hides the water brake if the plane is not.
+        lastOnWater = true;
       } else {
         self.btnUp.gameObject.SetActive(true);
         self.btnDown.gameObject.SetActive(true);

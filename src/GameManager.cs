@@ -46,6 +46,10 @@ public class GameManager : MonoBehaviour {
 	{
 		WWW wwwJSON = new WWW(preCloseUrl);
 		yield return wwwJSON;
+		if (wwwJSON.error != null) {
+			wwwJSON.Dispose();
+			yield break;
+		}
 		JSONNode rootNode = JSON.Parse (wwwJSON.text);
 		foreach (JSONNode node in rootNode["slots"].AsArray)
 		{

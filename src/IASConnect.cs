@@ -76,6 +76,7 @@ public class IASConnect : MonoBehaviour
 		if(!Persistent.disableIAS) {
 			if(initialised == false){
 				
+				if(jsonWWW != null) jsonWWW.Dispose();
 				jsonWWW = new WWW("http://ads.example/ad/" + StaticBits.IASID + ".json");
 				initialised = true;
 				waitingForJSON = true;
@@ -162,7 +163,7 @@ public class IASConnect : MonoBehaviour
 				return true;
 			}
 		}
-        if (initialised && waitingForJSON) // IAS is awkward.. 
+        if (initialised && waitingForJSON && jsonWWW.error != null) // IAS is awkward.. 
         {
             // if we've failed twice in a row, all bets are off..
             // or we pause and lose internet - uh oh! making sure there's never too long without a game reset - so we have

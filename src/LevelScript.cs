@@ -196,10 +196,6 @@ public class LevelScript : MonoBehaviour
 		inExitArea = false;
 		lastInExitArea = false;
 		
-		// The list is replaced before the removal loop below, so that loop walks the new empty
-		// list and destroys nothing from the old one.
-		passengers = new List<Passenger>();
-		
 		shown_hint_throttle = false;
 		hidden_hint_throttle = false;
 		shown_hint_speed = false;
@@ -234,6 +230,7 @@ public class LevelScript : MonoBehaviour
 				passengers.RemoveAt(i);
 			}
 		}
+		passengers = new List<Passenger>();
 		
 		pinchCount = 0;
 	}

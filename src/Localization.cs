@@ -103,7 +103,7 @@ public class Localization : MonoBehaviour {
 			case "faroese":
 				return "fo";
 			case "finnish":
-				return "fl";
+				return "fi";
 			case "french":
 				return "fr";
 			case "german":
@@ -141,7 +141,7 @@ public class Localization : MonoBehaviour {
 			case "slovak":
 				return "sk";
 			case "slovenian":
-				return "si";
+				return "sl";
 			case "spanish":
 				return "es";
 			case "swedish":
@@ -153,7 +153,7 @@ public class Localization : MonoBehaviour {
 			case "ukrainian":
 				return "uk";
 			case "vietnamese":
-				return "vo";
+				return "vi";
 			case "unknown":
 				return "";
 			case "hungarian":

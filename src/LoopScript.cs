@@ -147,7 +147,8 @@ public class LoopScript : MonoBehaviour
 		if (outerRing)
 		{
 			outerRing.SetActive(false);
-			outerRing.renderer.material = LoopManager.self.mat_loop_disabled;
+			if (LoopManager.self)
+				outerRing.renderer.material = LoopManager.self.mat_loop_disabled;
 		}
 		
 		if (innerRing)

@@ -37,8 +37,7 @@ public static string bikeString = "plane_707";
             PlayerPrefs.SetInt("levelMax", 1);
             PlayerPrefs.SetInt("badges_1", 1);
         }
-        // Always reads 20 entries, so both lists need at least 20 items; a null entry is skipped
-        // here but not in the testing loop below.
+        // Always reads 20 entries, so both lists need at least 20 items; a null entry is skipped.
         for (int i = 0; i < 20; i++)
         {
             if (LevelButtons[i] && LevelLocks[i])
@@ -74,7 +73,8 @@ public static string bikeString = "plane_707";
         {
             for (int i = 0; i < 20; i++)
             {
-                LevelLocks[i].enabled = false;
+                if (LevelLocks[i])
+                    LevelLocks[i].enabled = false;
             }
         }
     }
@@ -188,15 +188,14 @@ public static string bikeString = "plane_707";
                 Ray tcray = Camera.main.ScreenPointToRay(touch.position);
                 RaycastHit tchit = new RaycastHit();
 
-                if (Physics.Raycast(tcray, out tchit) && tchit.collider != null)
+                if (Physics.Raycast(tcray, out tchit) && tchit.collider != null && checkHitLevelButton(tchit.collider))
                 {
 
                     if (loadingScreen != null)
                     {
                         loadingScreen.SetActive(true);
                     }
-                    // Any collider hit by a touch is parsed as a level number, so every touchable
-                    // object here must have a numeric name.
+                    // Only level buttons are parsed as a level number, as on the mouse path.
                     int seeIfILoad = int.Parse(tchit.collider.gameObject.name);
                     LoadLevel(seeIfILoad, true);
                 }

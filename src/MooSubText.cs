@@ -45,8 +45,15 @@ public class MooSubText : MonoBehaviour {
 				subMesh.text = System.Text.RegularExpressions.Regex.Replace(_text, "<.*?>", string.Empty);
 			
 			
-			if(backPanel && subMesh)
-				backPanel.renderer.bounds.Encapsulate(subMesh.renderer.bounds);
+			// Renderer bounds can't be set, so the panel is scaled and moved (keeping its depth) to
+			// a copy grown round the sub mesh.
+			if(backPanel && subMesh) {
+				Bounds panel = backPanel.renderer.bounds;
+				Vector3 size = panel.size;
+				panel.Encapsulate(subMesh.renderer.bounds);
+				backPanel.transform.localScale = Vector3.Scale(backPanel.transform.localScale, new Vector3(panel.size.x / size.x, panel.size.y / size.y, 1));
+				backPanel.transform.position = new Vector3(panel.center.x, panel.center.y, backPanel.transform.position.z);
+			}
 		}
 	}
 	

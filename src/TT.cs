@@ -48,9 +48,10 @@ public class TT : MonoBehaviour {
 	 	// Uses the current culture and keeps at most one decimal. With "," and "." as separators,
 	 	// 1234.56 gives "1,234.6".
 	 	string outString = string.Format("{0:##,###.#}",inVal);
-		// Appends ".0" when no "." is present, so 12 gives "12.0".
-		if (outString.IndexOf(".") == -1) {
-			outString += ".0";
+		// Appends the culture's decimal separator and 0 when it is not present, so 12 gives "12.0".
+		string decSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+		if (outString.IndexOf(decSep) == -1) {
+			outString += decSep + "0";
 		}
 		return outString;
 	 }

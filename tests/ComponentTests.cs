@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -50,6 +51,28 @@ public class ComponentTests : GameTest
 		Assert.Equal("12", GameObject.Find("label_12").GetComponent<TextMesh>().text);
 	}
 
+	[Theory]
+	[InlineData(SystemLanguage.Finnish, "fi")]
+	[InlineData(SystemLanguage.Slovenian, "sl")]
+	[InlineData(SystemLanguage.Vietnamese, "vi")]
+	public void Localization_ReadsTheFolderOfTheDeviceLanguage(SystemLanguage language, string iso)
+	{
+		string folder = Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "values-" + iso);
+		string strings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "values", "strings.xml"));
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "strings.xml"), strings.Replace(">Seaplane<", ">Seaplane " + iso + "<"));
+		try
+		{
+			Application.systemLanguage = language;
+			Launch();
+			Assert.Equal("Seaplane " + iso, Localization.Instance.TextStrings["title"]);
+		}
+		finally
+		{
+			Directory.Delete(folder, true);
+		}
+	}
+
 	[Fact]
 	public void TT_FormatsColoursPricesDistancesAndLargeCurrency()
 	{
@@ -69,6 +92,13 @@ public class ComponentTests : GameTest
 			Assert.Equal("1.2m", TT.formatLargeCurrency(1250000));
 			Assert.Equal("1k", TT.formatLargeCurrency(1050));
 			Assert.Equal("999", TT.formatLargeCurrency(999));
+			// a culture with a decimal comma keeps its own separator
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			Assert.Equal("12,5", TT.formatDistance(12.5f));
+			Assert.Equal("1.234,0", TT.formatDistance(1234));
 		}
 		finally
 		{
@@ -92,6 +122,13 @@ public class ComponentTests : GameTest
 		brief.text = TT.red("Crash") + " landing";
 		Assert.Equal("<color=#F83636>Crash</color> landing", main.text);
 		Assert.Equal("Crash landing", shadow.text);
+
+		// the back panel grows round a sub mesh larger than itself
+		shadow.transform.localScale = new Vector3(3, 2, 1);
+		brief.text = "Crash landing";
+		Bounds panel = GameObject.Find("backpanel").renderer.bounds, sub = shadow.renderer.bounds;
+		Assert.True(panel.Contains(new Vector3(sub.min.x, sub.min.y, panel.center.z)));
+		Assert.True(panel.Contains(new Vector3(sub.max.x, sub.max.y, panel.center.z)));
 	}
 
 	[Fact]

@@ -64,6 +64,12 @@ public class FlowTests : GameTest
 		Run("frames 12", "click error_back", "frames 2");
 		Assert.True(select.LevelButtons[1].enabled);
 		Assert.Equal("two_stars", select.LevelLocks[1].renderer.material.name);
+
+		// on a touch device a tap on freeplay is not read as a level number
+		Printed();
+		Run("platform Android", "touch freeplay", "frames 2", "lift", "frames 2");
+		Assert.DoesNotContain("Exception", Printed());
+		Assert.False(select.loadingScreen.activeSelf);
 	}
 
 	[Fact]
@@ -264,6 +270,14 @@ public class FlowTests : GameTest
 		string printed = Printed();
 		Assert.Contains("OpenURL http://ads.example/go/1a", printed);
 		Assert.Contains("Analytics event: IAS Clicks | http://ads.example/go/1a |", printed);
+
+		// a slot query while the list is still downloading leaves the download running
+		IASConnect.reset();
+		WWW download = IASConnect.jsonWWW;
+		Assert.Equal(string.Empty, IASConnect.getRandomSlot("3"));
+		Assert.Same(download, IASConnect.jsonWWW);
+		Run("frames 5");
+		Assert.Equal("3a", IASConnect.advertFromID(IASConnect.getRandomSlot("3"))?.getSlotName());
 	}
 
 	[Fact]
