@@ -87,8 +87,8 @@ public class AdvertButton : MonoBehaviour {
 			
 			if(t!=null) {
 	
-				float posx  = (float)t.width / (float)Screen.width;
-				float posy = (float)t.height / (float)Screen.height;
+				float posx  = (float)t.width / Screen.width;
+				float posy = (float)t.height / Screen.height;
 				float scaleFactor = 0.35f;
 				if(isMain) {
 					

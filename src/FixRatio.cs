@@ -19,7 +19,7 @@ public class FixRatio : MonoBehaviour
     {
         if (frameCount % 5 == 0)
         {
-            float ratio = (float)Screen.width / (float)Screen.height;
+            float ratio = (float)Screen.width / Screen.height;
 
             float newY =(originalY / originalRatio) * ratio;
 

@@ -26,7 +26,7 @@ public class IASAdvert : MonoBehaviour {
 	//-----------------------------------------------------------------------------------
 	IEnumerator DownloadStuff() {
 	
-		quickDebug(("Slot " + slotName +  " Attempting to download url - " + imgurl));
+		quickDebug("Slot " + slotName +  " Attempting to download url - " + imgurl);
 		myLoader = new WWW(imgurl);
 		yield return myLoader;
 		if(!convertOnDemand) convert();

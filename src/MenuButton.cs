@@ -92,10 +92,10 @@ public class MenuButton : MonoBehaviour {
 	bool anyFingersDown(){
 		if( Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ){
 			foreach( var t in Input.touches ){
-				if( ((GUITexture)GetComponent<GUITexture>()).HitTest( t.position ) ) return true;
+				if( GetComponent<GUITexture>().HitTest( t.position ) ) return true;
 			}
 		}else{
-			return ((GUITexture)GetComponent<GUITexture>()).HitTest( Input.mousePosition );
+			return GetComponent<GUITexture>().HitTest( Input.mousePosition );
 		}
 		return false;
 	}
@@ -124,7 +124,7 @@ public class MenuButton : MonoBehaviour {
 				bool outsideAll = true;
 				int num = Input.touches.Length;
 				foreach( var t in Input.touches ){
-					if( ((GUITexture)GetComponent<GUITexture>()).HitTest( t.position ) ) outsideAll = false;
+					if( GetComponent<GUITexture>().HitTest( t.position ) ) outsideAll = false;
 				}
 				
 				if( !outsideAll ){
@@ -140,7 +140,7 @@ public class MenuButton : MonoBehaviour {
 				if( outsideAll ) wasDownInside = false;
 				
 				lastNumTouches = num;
-			}else if( ((GUITexture)GetComponent<GUITexture>()).HitTest( Input.mousePosition ) ){
+			}else if( GetComponent<GUITexture>().HitTest( Input.mousePosition ) ){
 				
 				if( Input.GetMouseButtonDown(0) ){
 					wasDownInside = true;

@@ -16,7 +16,7 @@ public class MooClickGT : MonoBehaviour {
 	
 	//-----------------------------------------------------------------------------------
 	void locateTex() {
-		myTex = (gameObject.GetComponent<GUITexture>() as GUITexture);
+		myTex = gameObject.GetComponent<GUITexture>();
 		if(myTex==null) {
 			Debug.LogError("Null GUITexture on object: " + gameObject); 
 		}

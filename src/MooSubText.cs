@@ -111,7 +111,7 @@ public class MooSubText : MonoBehaviour {
 		// build an airport control system
 		if(subMesh == null)
 			foreach(Transform t in transform) {
-				TextMesh tm = (t.GetComponent<TextMesh>());
+				TextMesh tm = t.GetComponent<TextMesh>();
 				if(tm!=null) {
 					subMesh = tm;
 				}

@@ -46,7 +46,7 @@ public class SetLanguageArrayString : MonoBehaviour {
 					// is appended after any existing text.
 					string ArrayString = ArrayKey.ToString(); //Turn the number int into a string
 					for(int i = 0; i < ArrayString.Length; i++){ //Get each letter from the string and see if it needs to be localized
-						Text.text += Localization.Instance.ArrayStrings[LocalizationName][System.Int32.Parse(ArrayString[i].ToString())].ToString();
+						Text.text += Localization.Instance.ArrayStrings[LocalizationName][System.Int32.Parse(ArrayString[i].ToString())];
 					}
 				
 				}
@@ -59,7 +59,7 @@ public class SetLanguageArrayString : MonoBehaviour {
 					// Same digit mapping as the GUIText branch.
 					string ArrayString = ArrayKey.ToString(); //Turn the number int into a string
 					for(int i = 0; i < ArrayString.Length; i++){ //Get each letter from the string and see if it needs to be localized
-						Mesh.text += Localization.Instance.ArrayStrings[LocalizationName][System.Int32.Parse(ArrayString[i].ToString())].ToString();
+						Mesh.text += Localization.Instance.ArrayStrings[LocalizationName][System.Int32.Parse(ArrayString[i].ToString())];
 					}
 				
 				}

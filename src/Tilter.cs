@@ -58,7 +58,7 @@ public class Tilter : MonoBehaviour {
 				// An input of -0.37 gives (-0.74+0.37)/-0.74 = 0.5, then 0.7 after gain.
 				innerDist = f1 - inputAccelY;
 				
-				outY = innerDist / (f1+0.0f);
+				outY = innerDist / f1;
 				
 				outY *= gain;
 				
@@ -111,7 +111,7 @@ public class Tilter : MonoBehaviour {
 				if (inputAccelX < -deadZone) {
 					// The raw X input is divided by 0.75 once past the 0.1 dead zone, so 0.3 gives
 					// 0.4.
-					outX = inputAccelX / (f2+0.0f);
+					outX = inputAccelX / f2;
 					
 					outY *= gain;
 					
@@ -122,7 +122,7 @@ public class Tilter : MonoBehaviour {
 				}
 				
 				if (inputAccelX > deadZone) {
-					outX = inputAccelX / (f2+0.0f);
+					outX = inputAccelX / f2;
 					
 					outY *= gain;
 				}
