@@ -87,8 +87,8 @@ public class AdvertButton : MonoBehaviour {
 			
 			if(t!=null) {
 	
-				float posx  = (float)t.width / Screen.width;
-				float posy = (float)t.height / Screen.height;
+				float widthRatio  = (float)t.width / Screen.width;
+				float heightRatio = (float)t.height / Screen.height;
 				float scaleFactor = 0.35f;
 				if(isMain) {
 					
@@ -108,7 +108,7 @@ public class AdvertButton : MonoBehaviour {
 					scaleFactor = 0.25f;
 				}
 		
-				g.transform.localScale = new Vector3 (scaleFactor, scaleFactor * (posy/posx) ,1f); 
+				g.transform.localScale = new Vector3 (scaleFactor, scaleFactor * (heightRatio/widthRatio) ,1f); 
 			}
 		}
 	}

@@ -119,14 +119,14 @@ public class LevelScript : MonoBehaviour
 	/// </summary>
 	public bool pinchTowardsTrigger(GameObject inTrigger, Rigidbody planeBody)
 	{
-		float rotation1 = normalisedRotation(inTrigger.transform.eulerAngles.y);
-		float rotation2 = normalisedRotation(planeBody.transform.eulerAngles.y);
-		float rotation = normalisedRotation(rotation2 - rotation1);
+		float triggerRotation = normalisedRotation(inTrigger.transform.eulerAngles.y);
+		float planeRotation = normalisedRotation(planeBody.transform.eulerAngles.y);
+		float rotation = normalisedRotation(planeRotation - triggerRotation);
 		float pinchAmount = 0.0f;
 		
 		bool positiveDirection = true;
 		
-		float targetRotation = rotation1;
+		float targetRotation = triggerRotation;
 		
 		if (Mathf.Abs(rotation) > 90)
 		{

@@ -122,7 +122,7 @@ public class MenuButton : MonoBehaviour {
 			//only register multiple touchscreen presses if one has been to of the buttons bounds
 			if( Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ){
 				bool outsideAll = true;
-				int num = Input.touches.Length;
+				int numTouches = Input.touches.Length;
 				foreach( var t in Input.touches ){
 					if( GetComponent<GUITexture>().HitTest( t.position ) ) outsideAll = false;
 				}
@@ -132,14 +132,14 @@ public class MenuButton : MonoBehaviour {
 				}
 				// On touch devices a click fires on the frame the touch count falls after a finger
 				// was inside, i.e. when a finger lifts; which finger lifted is not checked.
-				if( wasDownInside && lastNumTouches > num ){
+				if( wasDownInside && lastNumTouches > numTouches ){
 					wasDownInside = false;
-					lastNumTouches = num;
+					lastNumTouches = numTouches;
 					return true;
 				}
 				if( outsideAll ) wasDownInside = false;
 				
-				lastNumTouches = num;
+				lastNumTouches = numTouches;
 			}else if( GetComponent<GUITexture>().HitTest( Input.mousePosition ) ){
 				
 				if( Input.GetMouseButtonDown(0) ){

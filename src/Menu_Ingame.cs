@@ -222,8 +222,8 @@ public class Menu_Ingame : MonoBehaviour {
 
         if( Persistent.crash_reason == Persistent.CRASH_REASON_ROUGH_LANDING ) words = "Crash Landing!";
         if( Persistent.crash_reason == Persistent.CRASH_REASON_TOOCLOSE ) words = "Blew yourself up!";
-        if( Persistent.crash_reason == Persistent.CRAASH_REASON_OUT_OF_MISSILES ) words = "Out of missiles!";
-        if( Persistent.crash_reason == Persistent.CRAASH_REASON_OOB ) words = "Shot down!";
+        if( Persistent.crash_reason == Persistent.CRASH_REASON_OUT_OF_MISSILES ) words = "Out of missiles!";
+        if( Persistent.crash_reason == Persistent.CRASH_REASON_OOB ) words = "Shot down!";
 
         self.restartText1.text = words;
         self.restartText2.text = words;

@@ -62,27 +62,27 @@ public class MeshRadar : MonoBehaviour
 							{
 								// Points the arrow at the exit once every passenger is aboard,
 								// otherwise at the pickup.
-								Vector3 deltaOne = Motorcycle_Controller.self.transform.position - LevelScript.exitTrigger.transform.position;
+								Vector3 exitDelta = Motorcycle_Controller.self.transform.position - LevelScript.exitTrigger.transform.position;
 								// The angle is taken in the ground (x, z) plane from the plane to
 								// the target, then offset by the radar's own roll and the plane's
 								// heading so it reads relative to the nose.
-								float f1 = (Mathf.Atan2(deltaOne.z, deltaOne.x) * Mathf.Rad2Deg);
-								f1 -= transform.localEulerAngles.z;
-								f1 += 180;
-								f1 += Motorcycle_Controller.self.transform.eulerAngles.y - 90f;
-								radarTri.transform.localEulerAngles = Vector3.forward * f1;
+								float exitAngle = (Mathf.Atan2(exitDelta.z, exitDelta.x) * Mathf.Rad2Deg);
+								exitAngle -= transform.localEulerAngles.z;
+								exitAngle += 180;
+								exitAngle += Motorcycle_Controller.self.transform.eulerAngles.y - 90f;
+								radarTri.transform.localEulerAngles = Vector3.forward * exitAngle;
 							}
 						}
 						else
 						{
 							if (LevelScript.pickupTrigger != null)
 							{
-								Vector3 deltaTwo = Motorcycle_Controller.self.transform.position - LevelScript.pickupTrigger.transform.position;
-								float f2 = (Mathf.Atan2(deltaTwo.z, deltaTwo.x) * Mathf.Rad2Deg);
-								f2 -= transform.localEulerAngles.z;
-								f2 += 180;
-								f2 += Motorcycle_Controller.self.transform.eulerAngles.y - 90f;
-								radarTri.transform.localEulerAngles = Vector3.forward * f2;
+								Vector3 pickupDelta = Motorcycle_Controller.self.transform.position - LevelScript.pickupTrigger.transform.position;
+								float pickupAngle = (Mathf.Atan2(pickupDelta.z, pickupDelta.x) * Mathf.Rad2Deg);
+								pickupAngle -= transform.localEulerAngles.z;
+								pickupAngle += 180;
+								pickupAngle += Motorcycle_Controller.self.transform.eulerAngles.y - 90f;
+								radarTri.transform.localEulerAngles = Vector3.forward * pickupAngle;
 
 							}
 						}
@@ -107,17 +107,17 @@ public class MeshRadar : MonoBehaviour
 						{
 							if (targetList[i] != null)
 							{
-								Vector2 vFour = new Vector2(Motorcycle_Controller.self.body.position.x, Motorcycle_Controller.self.body.position.z);
-								Vector2 vFive = new Vector2(targetList[i].transform.position.x, targetList[i].transform.position.z) - vFour;
+								Vector2 planePosition = new Vector2(Motorcycle_Controller.self.body.position.x, Motorcycle_Controller.self.body.position.z);
+								Vector2 targetOffset = new Vector2(targetList[i].transform.position.x, targetList[i].transform.position.z) - planePosition;
 								// Example: a target 60 units away gives length 0.5, and after the
 								// sine stretch 0.5 × sin(45°) ≈ 0.35, times 0.4 gives 0.14 from
 								// the centre.
-								vFive /= 120;
+								targetOffset /= 120;
 								// 120 units is the distance accounted for on radar.
-								if (vFive.magnitude > 1)
+								if (targetOffset.magnitude > 1)
 								{
 									// Targets beyond 120 units are held at the rim.
-									vFive = vFive.normalized;
+									targetOffset = targetOffset.normalized;
 
 									texes[i].transform.localScale = new Vector3(1, 1, 1) * dotScale * 0.8f; //shrink it a bit. We are off the radar...
 								}
@@ -127,11 +127,11 @@ public class MeshRadar : MonoBehaviour
 								}
 								// The sine spreads near targets outward while edge dots stay at
 								// the rim, since sin(90°) is 1.
-								vFive *= Mathf.Sin(vFive.magnitude * Mathf.PI / 2);//This adds the "stretch"
+								targetOffset *= Mathf.Sin(targetOffset.magnitude * Mathf.PI / 2);//This adds the "stretch"
 
 								//and scales it according to the size of the radar.
-								vFive *= boundaryScalar;
-								texes[i].transform.localPosition = new Vector3(vFive.x, vFive.y, 0);
+								targetOffset *= boundaryScalar;
+								texes[i].transform.localPosition = new Vector3(targetOffset.x, targetOffset.y, 0);
 							}
 						}
 					}
@@ -192,16 +192,16 @@ public class MeshRadar : MonoBehaviour
 
 	public static void removeTarget(GameObject inObj)
 	{
-		int findObj = targetList.IndexOf(inObj);
-		if (findObj > -1)
+		int targetIndex = targetList.IndexOf(inObj);
+		if (targetIndex > -1)
 		{
-			GameObject destroyObj = texes[findObj];
+			GameObject destroyObj = texes[targetIndex];
 			if (destroyObj != null)
 			{
 				Destroy(destroyObj);
 			}
-			targetList.RemoveAt(findObj);
-			texes.RemoveAt(findObj);
+			targetList.RemoveAt(targetIndex);
+			texes.RemoveAt(targetIndex);
 		}
 	}
 

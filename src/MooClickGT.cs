@@ -69,17 +69,17 @@ public class MooClickGT : MonoBehaviour {
 			
 			if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) 
 			{
-				bool bInside = true;
+				bool outsideAll = true;
 				int newNumTouches = Input.touches.Length;
 				foreach(Touch tou in Input.touches) {
 					
 					if(myTex.HitTest(tou.position)) {
-						bInside = false;
+						outsideAll = false;
 					}
 				}
 				
 				// if a current touch is inside the button, remember it went down inside
-				if(bInside == false) wasDownInside = true;
+				if(outsideAll == false) wasDownInside = true;
 				
 				if(wasDownInside && lastNumTouches > newNumTouches){
 					wasDownInside = false;
@@ -87,7 +87,7 @@ public class MooClickGT : MonoBehaviour {
 					return true;
 				}
 				// else it is safe to allow the button to react again
-				if(bInside == true) wasDownInside = false;
+				if(outsideAll == true) wasDownInside = false;
 				lastNumTouches = newNumTouches;
 			}
 			else {

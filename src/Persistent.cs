@@ -13,11 +13,10 @@ public class Persistent : MonoBehaviour
 	public static bool testing = false;
 	public static bool shownRateScreen = false;
 	
-	// The CRAASH spellings are the ones Menu_Ingame reads.
 	public const int CRASH_REASON_TOOCLOSE = 0;
 	public const int CRASH_REASON_ROUGH_LANDING = 1;
-	public const int CRAASH_REASON_OUT_OF_MISSILES = 2;
-	public const int CRAASH_REASON_OOB = 3;
+	public const int CRASH_REASON_OUT_OF_MISSILES = 2;
+	public const int CRASH_REASON_OOB = 3;
 	public static int crash_reason = CRASH_REASON_TOOCLOSE;
 	
 	public static float toastTimer = 0;

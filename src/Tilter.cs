@@ -38,7 +38,7 @@ public class Tilter : MonoBehaviour {
 			outY = 0.0f;
 			
 			// The resting Y tilt is -0.74, which maps to 0 before gain.
-			float f1 = -0.74f;
+			float restingY = -0.74f;
 			float innerDist = 0;
 			
 			float deadZone = 0.1f;
@@ -54,11 +54,11 @@ public class Tilter : MonoBehaviour {
 			}
 			
 			//out of bounds POSITIVE
-			if (inputAccelY > f1 && inputAccelY < 0) {
+			if (inputAccelY > restingY && inputAccelY < 0) {
 				// An input of -0.37 gives (-0.74+0.37)/-0.74 = 0.5, then 0.7 after gain.
-				innerDist = f1 - inputAccelY;
+				innerDist = restingY - inputAccelY;
 				
-				outY = innerDist / f1;
+				outY = innerDist / restingY;
 				
 				outY *= gain;
 				
@@ -73,11 +73,11 @@ public class Tilter : MonoBehaviour {
 			}
 			
 			//out of bounds NEGATIVE
-			if (inputAccelY < f1 && inputAccelY > -1) {
+			if (inputAccelY < restingY && inputAccelY > -1) {
 				// An input of -0.87 gives -0.13/0.26 = -0.5, then -0.7 after gain.
-				innerDist = inputAccelY - f1;
+				innerDist = inputAccelY - restingY;
 				
-				outY = innerDist / (1+f1);
+				outY = innerDist / (1+restingY);
 				
 				
 				outY *= gain;
@@ -98,7 +98,7 @@ public class Tilter : MonoBehaviour {
 			yPos = outY;
 			
 			
-			float f2 = 0.75f;
+			float fullTiltX = 0.75f;
 			deadZone = 0.1f;
 		
 			outX = 0;
@@ -111,7 +111,7 @@ public class Tilter : MonoBehaviour {
 				if (inputAccelX < -deadZone) {
 					// The raw X input is divided by 0.75 once past the 0.1 dead zone, so 0.3 gives
 					// 0.4.
-					outX = inputAccelX / f2;
+					outX = inputAccelX / fullTiltX;
 					
 					outY *= gain;
 					
@@ -122,7 +122,7 @@ public class Tilter : MonoBehaviour {
 				}
 				
 				if (inputAccelX > deadZone) {
-					outX = inputAccelX / f2;
+					outX = inputAccelX / fullTiltX;
 					
 					outY *= gain;
 				}
