@@ -63,7 +63,7 @@ public class MenuButton : MonoBehaviour {
 	/// Counts down one per frame; the button accepts input only once it reaches -1, so 10 frames
 	/// after spawn and 40 after a click.
 	/// </summary>
-	int clickTimer = 10;
+	int clickTimer = clickTimerDefault;
 	bool wasDownInside;
 	int lastNumTouches;
 
