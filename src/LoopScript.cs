@@ -29,7 +29,7 @@ public class LoopScript : MonoBehaviour
 	private float scaleVal = 1.0f;
 	private bool lastCurrent = false;
 	
-	private bool playersColleted = false;
+	private bool playersCollected = false;
 	private bool lastPlayersCollected = false;
 	private bool doneInitialDeactivation = false;
 	
@@ -67,7 +67,7 @@ public class LoopScript : MonoBehaviour
 	
 	void FixedUpdate() 
 	{	
-		if (playersColleted)
+		if (playersCollected)
 		{
 			if (!isBeacon)
 			{
@@ -108,7 +108,7 @@ public class LoopScript : MonoBehaviour
 			if (playersReady && lastPlayersCollected)
 			{	// DELAY
 				unHideMe();
-				playersColleted = true;
+				playersCollected = true;
 			}
 			else if (!doneInitialDeactivation)
 			{
